@@ -10,6 +10,7 @@ public class PressurePlateScript : MonoBehaviour
 	public AudioClip[] AudioClips;
 
 	private bool m_IsPressed;
+	private int m_ActivatorCount; // activators standing on the plate
 
 	// Use this for initialization
 	void Start ()
@@ -25,13 +26,17 @@ public class PressurePlateScript : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D collider)
 	{
+		// Enemies as well as the player press the plate; the activator is passed on to targets.
+		Globals.Activator activator = IsValidCollider(collider);
+		if (activator != Globals.Activator.None)
+		{
+			m_ActivatorCount++;
+		}
 		if (m_IsPressed)
 		{
 			return;
 		}
 
-		// Enemies as well as the player press the plate; the activator is passed on to targets.
-		Globals.Activator activator = IsValidCollider(collider);
 		if (activator != Globals.Activator.None)
 		{
 			print ("PressurePlate Down, frame:" + Time.frameCount);
@@ -52,12 +57,12 @@ public class PressurePlateScript : MonoBehaviour
 
 	void OnTriggerExit2D(Collider2D collider)
 	{
-		// The release uses the exiting collider's activator, which may differ from the one that
-		// pressed it.
+		// The plate rises when the last activator steps off; the release uses that collider's
+		// activator, which may differ from the one that pressed it.
 		if (m_IsPressed && !IsSticky)
 		{
 			Globals.Activator activator = IsValidCollider(collider);
-			if (activator != Globals.Activator.None)
+			if (activator != Globals.Activator.None && --m_ActivatorCount == 0)
 			{
 				print ("PressurePlate Up, frame:" + Time.frameCount);
 

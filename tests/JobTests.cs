@@ -244,13 +244,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Zombie_PressesPlateButReleasesNoDoor_AndSetsOffNoHiddenTrigger()
+	public void Zombie_PressesPlateButReleasesNoDoor_AndSetsOffNoHiddenTrigger_PlateStaysDownWhileThePlayerStandsOnIt()
 	{
 		Level("event Sarkofag OnAnimationSpawnZombie", "frames 1",
 			"enter Zombie(Clone) PressurePlate", "enter Zombie(Clone) HiddenTrigger", "frames 1");
 		Assert.Equal(0.03f, Y("PressurePlate"), 4);
 		Assert.True(Obj("Door").GetComponent<Rigidbody2D>().isKinematic);
 		Assert.Equal(-0.25f, Y("Spikes2"), 4);
+		Play("enter PlayerCollider PressurePlate", "frames 1", "exit Zombie(Clone) PressurePlate", "frames 1");
+		Assert.Equal(0.03f, Y("PressurePlate"), 4);
+		Assert.Equal(0.25f, Y("Spikes"), 4);
 	}
 
 	[Fact]
