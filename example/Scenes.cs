@@ -13,7 +13,7 @@ public static partial class Host
 
 	private static void BuildLevel1()
 	{
-		Obj("Camera").AddComponent<Camera>();
+		Obj("Camera", tag: "MainCamera").AddComponent<Camera>();
 		Obj("Background").AddComponent<BackgroundScript>();
 		Box(Obj("Ground", 0, -0.5f, layer: "Ground"), 100, 1);
 		Box(Obj("Ladder", 5, 2, layer: "Ladder"), 0.5f, 4);

@@ -13,12 +13,12 @@ public class BackgroundScript : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	    // Camera.current can be null outside rendering callbacks, so the position is only updated
-	    // when a camera is active.
-	    if (Camera.current != null)
+	    // Camera.main is null when no active camera is tagged MainCamera, so the position is only
+	    // updated when there is one.
+	    if (Camera.main != null)
 	    {
             Vector3 newPos = transform.position;
-            Vector3 camPos = Camera.current.transform.position;
+            Vector3 camPos = Camera.main.transform.position;
             // Example: camera at x=10 with factor 0.5 puts the background at x=5, so it lags half
             // the camera's motion.
             newPos.x = camPos.x * ParallaxFactor;

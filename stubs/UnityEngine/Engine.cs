@@ -49,9 +49,10 @@ namespace UnityEngine
 
 	public class Camera : Component
 	{
-		public static Camera current
+		// The first active camera tagged MainCamera.
+		public static Camera main
 		{
-			get { return GameObject.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null); }
+			get { return GameObject.SceneObjects.Where(go => go.activeInHierarchy && go.tag == "MainCamera").Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null); }
 		}
 	}
 
