@@ -84,7 +84,7 @@ public class Globals : MonoBehaviour
 			obj.transform.position += obj.transform.up * obj.GetComponent<BoxCollider2D>().size.y * (enabled ? 1 : -1);
 			if (KolceAudioClip != null)
 			{
-				AudioSource.PlayClipAtPoint(KolceAudioClip, transform.position);
+				AudioSource.PlayClipAtPoint(KolceAudioClip, obj.transform.position);
 			}
 		}
 		else if (obj.layer == LayerMask.NameToLayer("Door") && activator == Activator.Player)

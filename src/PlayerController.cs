@@ -254,7 +254,7 @@ public class PlayerController : MonoBehaviour
 			m_FlashlightEnabled = !m_FlashlightEnabled;
 			print ("FlashlightEnabled=" + m_FlashlightEnabled);
 			// Flashlight on shows mask_01 and the light; off swaps to mask_02.
-			if (LightingEnabled)
+			if (LightingEnabled && Lighting)
 			{
 				Transform child = Lighting.transform.FindChild("Flashlight");
 				if (child)
@@ -285,10 +285,16 @@ public class PlayerController : MonoBehaviour
 		if (isCrouchAchieved != m_IsCrouch)
 		{
 			m_IsCrouch = isCrouchAchieved;
-			m_Animator.SetBool("IsCrouch", isCrouchAchieved);
-			Vector3 lightPos = Lighting.transform.position;
-			lightPos.y += LightingMoveYOnCrouch * (isCrouchAchieved ? -1.0f : 1.0f);
-			Lighting.transform.position = lightPos;
+			if (m_Animator)
+			{
+				m_Animator.SetBool("IsCrouch", isCrouchAchieved);
+			}
+			if (Lighting)
+			{
+				Vector3 lightPos = Lighting.transform.position;
+				lightPos.y += LightingMoveYOnCrouch * (isCrouchAchieved ? -1.0f : 1.0f);
+				Lighting.transform.position = lightPos;
+			}
 			if (UpperCollider != null)
 			{
 				UpperCollider.gameObject.SetActive(!isCrouchAchieved);
@@ -501,7 +507,10 @@ public class PlayerController : MonoBehaviour
 
 		print ("Die");
 		
-		m_Animator.SetBool("IsDead", true);
+		if (m_Animator)
+		{
+			m_Animator.SetBool("IsDead", true);
+		}
 		
 		m_IsDead = true;
 

@@ -54,7 +54,7 @@ public class Zombie : MonoBehaviour
 			CalcNextBlinkTime();
 		}
 		// The eye reappears BlinkDuration after it was hidden.
-		if (!m_RedEyeXform.gameObject.activeSelf && Time.time >= m_LastBlinkTime + BlinkDuration)
+		if (m_RedEyeXform && !m_RedEyeXform.gameObject.activeSelf && Time.time >= m_LastBlinkTime + BlinkDuration)
 		{
 			// show
 			m_RedEyeXform.gameObject.SetActive(true);
