@@ -46,9 +46,7 @@ public class SarkofagScript : MonoBehaviour
 	/// </summary>
 	void OnAnimationSpawnZombie()
 	{
-		Vector3 pos;
-		Vector3 tp = transform.position;
-		pos = new Vector3(tp.x, transform.position.y, ZombiePrefab.transform.position.z);
+		Vector3 pos = new Vector3(transform.position.x, transform.position.y, ZombiePrefab.transform.position.z);
 		Instantiate(ZombiePrefab, pos, Quaternion.identity);
 	}
 }
