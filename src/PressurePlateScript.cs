@@ -27,7 +27,7 @@ public class PressurePlateScript : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D collider)
 	{
 		// Enemies as well as the player press the plate; the activator is passed on to targets.
-		Globals.Activator activator = IsValidCollider(collider);
+		Globals.Activator activator = GetActivator(collider);
 		if (activator != Globals.Activator.None)
 		{
 			m_ActivatorCount++;
@@ -61,7 +61,7 @@ public class PressurePlateScript : MonoBehaviour
 		// activator, which may differ from the one that pressed it.
 		if (m_IsPressed && !IsSticky)
 		{
-			Globals.Activator activator = IsValidCollider(collider);
+			Globals.Activator activator = GetActivator(collider);
 			if (activator != Globals.Activator.None && --m_ActivatorCount == 0)
 			{
 				print ("PressurePlate Up, frame:" + Time.frameCount);
@@ -93,7 +93,7 @@ public class PressurePlateScript : MonoBehaviour
 		GetComponent<AudioSource>().PlayOneShot(AudioClips[index]);
 	}
 
-	private Globals.Activator IsValidCollider(Collider2D collider)
+	private Globals.Activator GetActivator(Collider2D collider)
 	{
 		if (collider.gameObject.layer == LayerMask.NameToLayer("Enemy"))
 		{
