@@ -110,11 +110,11 @@ public class Globals : MonoBehaviour
 		// Fixed z keeps the smoke in front of the level sprites.
 		newPos.z = -0.3f;
 		newPos.x -= SmokeOffset.x;
-		Transform t = (Instantiate(SmokePrefab, newPos, Quaternion.identity) as Transform);
+		Transform t = Instantiate(SmokePrefab, newPos, Quaternion.identity) as Transform;
 		t.localScale = new Vector3(SmokeSize, SmokeSize, SmokeSize);
 
 		newPos.x += SmokeOffset.x * 2;
-		t = (Instantiate(SmokePrefab, newPos, Quaternion.identity) as Transform);
+		t = Instantiate(SmokePrefab, newPos, Quaternion.identity) as Transform;
 		t.localScale = new Vector3(-SmokeSize, SmokeSize, SmokeSize);
 	}
 }
